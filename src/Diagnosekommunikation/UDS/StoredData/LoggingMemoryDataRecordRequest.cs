@@ -1,0 +1,15 @@
+using System;
+using System.Linq;
+
+namespace Diagnosekommunikation.UDS.StoredData
+{
+    public class LoggingMemoryDataRecordRequest :UdsRequest
+    {
+        public LoggingMemoryDataRecordRequest(int blockId) 
+        {
+            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
+            SubID = [(byte)0x03, (byte)Math.Min(24, blockId)];
+        }
+       
+    }
+}

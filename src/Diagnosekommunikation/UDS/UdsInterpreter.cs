@@ -1,0 +1,7 @@
+namespace Diagnosekommunikation.UDS
+{
+    public class UdsInterpreter
+    {
+        public UdsInterpreter() { }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Device.Diagnostics;
+
+namespace Diagnosekommunikation.UDS.DynamicData
+{
+    public class TemperatureSensorsReadRequest : UdsRequest
+    {
+        public TemperatureSensorsReadRequest()
+        {
+            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
+            SubID = [0x02, 0x18];
+        }
+    }
+}

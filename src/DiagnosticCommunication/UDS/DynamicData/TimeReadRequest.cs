@@ -1,0 +1,13 @@
+using System.Device.Diagnostics;
+
+namespace Diagnosekommunikation.UDS.DynamicData
+{
+    public class TimeReadRequest : UdsRequest
+    {
+        public TimeReadRequest()
+        {
+            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
+            SubID = [0x02, 0x3A];
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Device.Diagnostics;
+
+namespace Diagnosekommunikation.UDS.DynamicData
+{
+    public class VehicleVelocityReadRequest : UdsRequest
+    {
+        public VehicleVelocityReadRequest()
+        {
+            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
+            SubID = [0x02, 0x16];
+        }
+    }
+}

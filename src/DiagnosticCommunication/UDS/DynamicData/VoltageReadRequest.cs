@@ -1,0 +1,13 @@
+using System.Device.Diagnostics;
+
+namespace Diagnosekommunikation.UDS.DynamicData
+{
+    public class VoltageReadRequest : UdsRequest
+    {
+        public VoltageReadRequest()
+        {
+            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
+            SubID = [0x02, 0x36];
+        }
+    }
+}

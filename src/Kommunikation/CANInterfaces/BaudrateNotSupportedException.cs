@@ -1,0 +1,11 @@
+using System;
+
+namespace Diagnosekommunikation.CANInterfaces
+{
+    public class BaudrateNotSupportedException : Exception
+    {
+        public BaudrateNotSupportedException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Diagnosekommunikation.CANInterfaces
+{
+    public class ConnectionNotEstablishedException : Exception
+    {
+        public ConnectionNotEstablishedException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Diagnosekommunikation.CANInterfaces
+{
+    public class InterfaceNotConnectedException : Exception
+    {
+        public InterfaceNotConnectedException(string message) : base(message)
+        {
+        }
+    }
+}

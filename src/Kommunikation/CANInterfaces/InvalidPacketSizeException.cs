@@ -1,0 +1,11 @@
+using System;
+
+namespace Diagnosekommunikation.CANInterfaces
+{
+    public class InvalidPacketSizeException : Exception
+    {
+        public InvalidPacketSizeException(string message) : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Diagnosekommunikation.UDS.CommunicationControl
+{
+    public class EnableRxAndDisableTxRequest : UdsRequest
+    {
+        public EnableRxAndDisableTxRequest(bool positiveResponseRequired)
+        {
+            ServiceID = ServiceIdentifier.CommunicationControl;
+            SubID = new byte[2] { 0x00, 0x01 };
+        }
+    }
+}

@@ -1,0 +1,18 @@
+namespace Diagnosekommunikation.UDS.CommunicationControl
+{
+    public class EnableRxAndDisableTxResponse : DynamicDataResponse
+    {
+        public EnableRxAndDisableTxResponse()
+        {
+        }
+
+        public override void CopyValuesToAcuModel(Acu acuModel)
+        {
+        }
+
+        public override string ToString()
+        {
+            return string.Format("");
+        }
+    }
+}

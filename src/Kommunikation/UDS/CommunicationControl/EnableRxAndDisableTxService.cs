@@ -1,0 +1,28 @@
+using System;
+using System.Threading.Tasks;
+
+namespace Diagnosekommunikation.UDS.CommunicationControl
+{
+    public class EnableRxAndDisableTxService
+    {
+        private AcuUdsTester _tester;
+
+        public EnableRxAndDisableTxService(AcuUdsTester tester)
+        {
+            _tester = tester;
+        }
+
+        public async Task<EnableRxAndDisableTxResponse> ExecuteService(bool positiveResponseRequired)
+        {
+            UdsTransmission transmissionFromRequest = await _tester.GetRxTransmissionFromRequest(new EnableRxAndDisableTxRequest(positiveResponseRequired));
+            return DecodeTransmission(transmissionFromRequest);
+        }
+
+        private EnableRxAndDisableTxResponse DecodeTransmission(UdsTransmission transmission)
+        {
+            EnableRxAndDisableTxResponse response = new EnableRxAndDisableTxResponse();
+
+            return response;
+        }
+    }
+}

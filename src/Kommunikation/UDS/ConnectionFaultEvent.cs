@@ -1,0 +1,9 @@
+namespace Diagnosekommunikation.UDS
+{
+    public enum ConnectionFaultKind
+    {
+        HardwareDisconnected,
+        EcuNotResponding,
+        NegativeResponse,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Diagnosekommunikation.UDS
+{
+    public enum FrameTypes
+    {
+        SingleFrame,
+        FirstFrame,
+        ConsecutiveFrame,
+        FlowControl,
+    }
+}

@@ -1,0 +1,13 @@
+using System.Device.Diagnostics;
+
+namespace Diagnosekommunikation.UDS.ControlDtcSetting
+{
+    public class DisableDtcMonitoringRequest : UdsRequest
+    {
+        public DisableDtcMonitoringRequest()
+        {
+            ServiceID = ServiceIdentifier.ControlDtcSetting;
+            SubID = [0x01];
+        }
+    }
+}

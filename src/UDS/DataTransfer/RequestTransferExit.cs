@@ -1,0 +1,12 @@
+using System.Device.Diagnostics;
+
+namespace Diagnosekommunikation.UDS.DataTransfer
+{
+    public class RequestTransferExitRequest : UdsRequest
+    {
+        public RequestTransferExitRequest()
+        {
+            ServiceID = ServiceIdentifier.RequestTransferExit;
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using System.Device.Diagnostics;
+
+
+namespace Diagnosekommunikation.UDS.DataTransfer
+{
+    public class RequestTransferExitResponse : UdsResponse
+    {
+        public RequestTransferExitResponse() { }
+
+
+        public override string ToString()
+        {
+            return string.Format("RequestTransferExit positive response\n");
+        }
+    }
+}
