@@ -76,6 +76,7 @@ public class AcuUdsTester : IDisposable
 
         TesterPresentWorker.WorkerSupportsCancellation = true;
         TesterPresentWorker.DoWork += SendTesterPresentSignal;
+        TesterPresentWorker.RunWorkerAsync();
     }
 
     BackgroundWorker TesterPresentWorker = new BackgroundWorker();

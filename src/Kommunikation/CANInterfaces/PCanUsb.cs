@@ -97,6 +97,28 @@ namespace Diagnosekommunikation.CANInterfaces
             return TryFindChannel(deviceName, out _);
         }
 
+        /// <summary>
+        /// Finds the attached PCAN channel whose device name matches the given one.
+        /// Returns false if no channel matches.
+        /// </summary>
+        public static bool TryFindChannel(string deviceName, out int channel)
+        {
+            channel = -1;
+
+            if (PCanBasic.GetAttachedChannels(out PcanChannelInformation[] channels) != PcanStatus.OK)
+                return false;
+
+            foreach (PcanChannelInformation info in channels)
+            {
+                if (string.Equals(info.DeviceName, deviceName, StringComparison.OrdinalIgnoreCase))
+                {
+                    channel = (int)info.ChannelHandle;
+                    return true;
+                }
+            }
+            return false;
+        }
+
         #endregion PCAN Device Availability
 
         public bool GoOnline()

@@ -1,6 +1,4 @@
-using Diagnosekommunikation.UDS.ClearDiagnosticInformation;
 using System;
-using System.Device.Diagnostics;
 using System.Threading.Tasks;
 
 namespace Diagnosekommunikation.UDS.DataTransfer

@@ -1,4 +1,3 @@
-using System.Device.Diagnostics;
 using System.Linq;
 
 namespace Diagnosekommunikation.UDS.DynamicData

@@ -1,5 +1,4 @@
 using System;
-using System.Device.Diagnostics;
 using System.Linq;
 
 namespace Diagnosekommunikation.UDS.DynamicData

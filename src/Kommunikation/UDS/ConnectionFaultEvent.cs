@@ -1,9 +1,0 @@
-namespace Diagnosekommunikation.UDS
-{
-    public enum ConnectionFaultKind
-    {
-        HardwareDisconnected,
-        EcuNotResponding,
-        NegativeResponse,
-    }
-}

@@ -1,0 +1,35 @@
+// Stand-in: an adapter's open channel on the virtual CAN bus, as a driver stand-in keeps it.
+using System.Collections.Concurrent;
+
+namespace Diagnosekommunikation.Stubs
+{
+    /// <summary>
+    /// An open channel of a <see cref="VirtualCanAdapter"/>: the frames that pass its acceptance filter wait in its queue.
+    /// </summary>
+    public class VirtualCanChannel : VirtualCanNode
+    {
+        public VirtualCanAdapter Adapter { get; }
+        public ConcurrentQueue<VirtualCanFrame> ReceiveQueue { get; } = new();
+
+        /// <summary>The acceptance filter; every frame passes until a driver sets one.</summary>
+        public Func<VirtualCanFrame, bool> Accepts { get; set; } = _ => true;
+
+        /// <summary>The driver's receive notification, called after a frame is queued.</summary>
+        public Action? FrameQueued { get; set; }
+
+        /// <summary>True while the adapter is plugged in and this channel has not been closed.</summary>
+        public bool IsOpen => Adapter.OpenChannel == this;
+
+        internal VirtualCanChannel(VirtualCanAdapter adapter)
+        {
+            Adapter = adapter;
+        }
+
+        protected internal override void Receive(VirtualCanFrame frame)
+        {
+            if (!Accepts(frame)) return;
+            ReceiveQueue.Enqueue(frame);
+            FrameQueued?.Invoke();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the PEAK PCAN-Basic .NET API: there is no PEAK driver or hardware here.
+namespace Peak.Can.Basic
+{
+    public enum MessageType
+    {
+        Standard = 0,
+        Extended = 1,
+    }
+}
