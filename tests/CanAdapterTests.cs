@@ -14,60 +14,45 @@ namespace Diagnosekommunikation.Tests
     /// </summary>
     public class CanAdapterTests
     {
-        private static Task<Message> NextMessage(ICanInterface canInterface)
+        private static PCanUsb PeakOnline(bool at500k, int filter)
         {
-            var received = new TaskCompletionSource<Message>(TaskCreationOptions.RunContinuationsAsynchronously);
-            AsyncEventHandler<Message> handler = null!;
-            handler = (_, message) =>
-            {
-                canInterface.CanMessageReceived -= handler;
-                received.TrySetResult(message);
-                return Task.CompletedTask;
-            };
-            canInterface.CanMessageReceived += handler;
-            return received.Task.WaitAsync(TimeSpan.FromSeconds(2));
+            Assert.True(PCanUsb.TryFindChannel("PCAN-USB", out int channel));
+            var peak = new PCanUsb();
+            peak.SetChannel(channel);
+            if (at500k) peak.SetBaudrateTo500K();
+            peak.SetFilter(filter);
+            Assert.True(peak.GoOnline());
+            return peak;
         }
 
         [Fact]
-        public async Task KvaserAndPeakAt500kExchangeFramesThroughTheirFilters()
+        public async Task KvaserAndPeakExchangeFramesThroughTheirFilters()
         {
-            Assert.True(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int kvaserChannel));
-            Assert.True(PCanUsb.TryFindChannel("PCAN-USB", out int peakChannel));
-            using var kvaser = new KvaserLeafLightV2();
-            using var peak = new PCanUsb();
-            kvaser.SetChannel(kvaserChannel);
-            kvaser.SetBaudrateTo500K();
-            peak.SetChannel(peakChannel);
-            peak.SetBaudrateTo500K();
-            peak.SetFilter(0x7E6);
-            Assert.True(kvaser.GoOnline());
-            Assert.True(peak.GoOnline());
+            using PCanUsb peak = PeakOnline(false, 0x7E7);
 
             // Each side first gets a frame its filter drops, then one it passes on.
-            Task<Message> atPeak = NextMessage(peak);
-            await kvaser.Transmit(new Message(0x7E7, [0x01, 0x02]));
-            await kvaser.Transmit(new Message(0x7E6, [0x02, 0x3E, 0x80]));
+            Task<Message> atPeak = Bench.NextMessage(peak);
+            await Bench.Kvaser.Transmit(new Message(0x7E8, [0x01, 0x02]));
+            await Bench.Kvaser.Transmit(new Message(0x7E7, [0x02, 0x3E, 0x80]));
             Message fromKvaser = await atPeak;
-            Assert.Equal(0x7E6, fromKvaser.Id);
+            Assert.Equal(0x7E7, fromKvaser.Id);
             Assert.Equal(new byte[] { 0x02, 0x3E, 0x80 }, fromKvaser.Data);
 
-            Task<Message> atKvaser = NextMessage(kvaser);
+            Task<Message> atKvaser = Bench.NextMessage(Bench.Kvaser);
             await peak.Transmit(new Message(0x123, [0x09]));
-            await peak.Transmit(new Message(0x7EF, [0x03, 0x7E, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00]));
+            await peak.Transmit(new Message(0x7ED, [0x03, 0x7E, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00]));
             Message fromPeak = await atKvaser;
-            Assert.Equal(0x7EF, fromPeak.Id);
+            Assert.Equal(0x7ED, fromPeak.Id);
             Assert.Equal(new byte[] { 0x03, 0x7E, 0x00, 0x00, 0x00, 0x00, 0x00, 0x00 }, fromPeak.Data);
-
-            Assert.True(kvaser.GoOffline());
-            await Assert.ThrowsAsync<IOException>(() => kvaser.Transmit(new Message(0x7E6, [0x00])));
         }
 
         [Fact]
-        public async Task UnpluggedKvaserIsSeenAndReconnectBringsItBack()
+        public async Task UnpluggedKvaserIsSeenAndReconnectBringsItBackAt500k()
         {
             Assert.True(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int channel));
             using var kvaser = new KvaserLeafLightV2();
             kvaser.SetChannel(channel);
+            kvaser.SetBaudrateTo500K();
             Assert.True(kvaser.GoOnline());
             Assert.True(kvaser.IsStillConnected());
 
@@ -85,7 +70,10 @@ namespace Diagnosekommunikation.Tests
 
             Assert.True(kvaser.TryReconnect());
             Assert.True(kvaser.IsStillConnected());
-            await kvaser.Transmit(new Message(0x7E6, [0x00]));
+            using PCanUsb peak = PeakOnline(true, 0x7E6);
+            Task<Message> atPeak = Bench.NextMessage(peak);
+            await kvaser.Transmit(new Message(0x7E6, [0x01, 0x55]));
+            Assert.Equal(new byte[] { 0x01, 0x55 }, (await atPeak).Data);
         }
 
         [Fact]
@@ -94,27 +82,26 @@ namespace Diagnosekommunikation.Tests
             Assert.True(Kvaser.IsAvailable("kvaser leaf light hs"));
             Assert.True(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int kvaserChannel));
             Assert.Equal(1, kvaserChannel);
-            Assert.True(PCanUsb.TryFindChannel(PCanUsbFd.DeviceDescription, out int peakChannel));
-            Assert.Equal(0x52, peakChannel);
+            Assert.True(PCanUsb.TryFindChannel("pcan-usb", out int peakChannel));
+            Assert.Equal(0x51, peakChannel);
             Assert.True(new PCanUsbFd().IsStillConnected());
             Assert.False(Kvaser.IsAvailable("Kvaser Leaf Pro"));
 
             VirtualCanBus.KvaserLeafLightV2.Unplug();
-            VirtualCanBus.PcanUsbFd.Unplug();
+            VirtualCanBus.PcanUsb.Unplug();
             try
             {
                 Assert.False(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out kvaserChannel));
                 Assert.Equal(-1, kvaserChannel);
-                Assert.False(PCanUsb.TryFindChannel(PCanUsbFd.DeviceDescription, out peakChannel));
+                Assert.False(PCanUsb.TryFindChannel("PCAN-USB", out peakChannel));
                 Assert.Equal(-1, peakChannel);
-                Assert.False(PCanUsb.IsAvailable(PCanUsbFd.DeviceDescription));
-                Assert.False(new PCanUsbFd().IsStillConnected());
-                Assert.True(PCanUsb.IsAvailable("PCAN-USB"));
+                Assert.False(PCanUsb.IsAvailable("PCAN-USB"));
+                Assert.True(PCanUsb.IsAvailable(PCanUsbFd.DeviceDescription));
             }
             finally
             {
                 VirtualCanBus.KvaserLeafLightV2.PlugIn();
-                VirtualCanBus.PcanUsbFd.PlugIn();
+                VirtualCanBus.PcanUsb.PlugIn();
             }
         }
 

@@ -48,6 +48,9 @@ namespace Diagnosekommunikation.Stubs
         /// <summary>The bytes transferred since the last request download.</summary>
         public List<byte> Downloaded { get; } = new();
 
+        /// <summary>The two random bytes of the last seed it gave (0x27 11).</summary>
+        public byte[] Seed { get; } = new byte[2];
+
         /// <summary>When set, it answers nothing at all.</summary>
         public bool Silent { get; set; }
 
@@ -167,7 +170,8 @@ namespace Diagnosekommunikation.Stubs
                     return [0x6E, request[1], request[2]];
 
                 case 0x27 when request[1] == 0x11:
-                    return [0x67, 0x11, (byte)Random.Shared.Next(256), (byte)Random.Shared.Next(256)];
+                    Random.Shared.NextBytes(Seed);
+                    return [0x67, 0x11, .. Seed];
 
                 case 0x28:
                     return [0x68, request[1]];

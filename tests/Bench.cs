@@ -1,0 +1,79 @@
+using System.Text;
+using Xunit;
+
+namespace Diagnosekommunikation.Tests
+{
+    // Inside the namespace, so that Kvaser names the adapter class and not the driver's namespace.
+    using Diagnosekommunikation.CAN;
+    using Diagnosekommunikation.CANInterfaces;
+    using Diagnosekommunikation.Stubs;
+
+    /// <summary>
+    /// The test bench on the virtual CAN bus: a Kvaser Leaf Light HS and a PCAN-USB FD online at 250k for the whole run
+    /// (a tester's tester-present loop sends once more after Dispose, so their adapters never go offline), and the ACU stand-in.
+    /// </summary>
+    internal static class Bench
+    {
+        private static AcuStandIn? _acu;
+
+        public static KvaserLeafLightHS Kvaser { get; } = OnKvaserChannel();
+
+        public static PCanUsbFd Peak { get; } = OnPeakChannel();
+
+        /// <summary>Unplugs the last test's ACU and plugs in a new one with an empty memory.</summary>
+        public static AcuStandIn PlugInNewAcu()
+        {
+            _acu?.Unplug();
+            _acu = new AcuStandIn();
+            _acu.PlugIn();
+            return _acu;
+        }
+
+        /// <summary>A data record as the ACU sends it: numbers big-endian, strings ASCII.</summary>
+        public static byte[] Record(params object[] values) => values.SelectMany(value => value switch
+        {
+            float number => BitConverter.GetBytes(number).Reverse(),
+            uint number => BitConverter.GetBytes(number).Reverse(),
+            ushort number => BitConverter.GetBytes(number).Reverse(),
+            byte number => [number],
+            bool flag => [(byte)(flag ? 1 : 0)],
+            string text => Encoding.ASCII.GetBytes(text),
+            byte[] bytes => bytes,
+            _ => throw new ArgumentException("No encoding for " + value),
+        }).ToArray();
+
+        /// <summary>The next frame the interface passes on, within 5 s.</summary>
+        public static Task<Message> NextMessage(ICanInterface canInterface)
+        {
+            var received = new TaskCompletionSource<Message>(TaskCreationOptions.RunContinuationsAsynchronously);
+            AsyncEventHandler<Message> handler = null!;
+            handler = (_, message) =>
+            {
+                canInterface.CanMessageReceived -= handler;
+                received.TrySetResult(message);
+                return Task.CompletedTask;
+            };
+            canInterface.CanMessageReceived += handler;
+            return received.Task.WaitAsync(TimeSpan.FromSeconds(5));
+        }
+
+        private static KvaserLeafLightHS OnKvaserChannel()
+        {
+            var kvaser = new KvaserLeafLightHS();
+            Assert.True(CANInterfaces.Kvaser.TryFindChannel(KvaserLeafLightHS.DeviceDescription, out int channel));
+            kvaser.SetChannel(channel);
+            Assert.True(kvaser.GoOnline());
+            return kvaser;
+        }
+
+        private static PCanUsbFd OnPeakChannel()
+        {
+            var peak = new PCanUsbFd();
+            Assert.True(PCanUsb.TryFindChannel(PCanUsbFd.DeviceDescription, out int channel));
+            peak.SetChannel(channel);
+            peak.SetFilter(0x7EE);
+            Assert.True(peak.GoOnline());
+            return peak;
+        }
+    }
+}
