@@ -29,6 +29,29 @@ namespace Diagnosekommunikation.Tests
             return _acu;
         }
 
+        /// <summary>A new Kvaser Leaf Light v2 online at 250k, or at 500k; the caller takes it offline.</summary>
+        public static KvaserLeafLightV2 KvaserV2Online(bool at500k)
+        {
+            var kvaser = new KvaserLeafLightV2();
+            Assert.True(CANInterfaces.Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int channel));
+            kvaser.SetChannel(channel);
+            if (at500k) kvaser.SetBaudrateTo500K();
+            Assert.True(kvaser.GoOnline());
+            return kvaser;
+        }
+
+        /// <summary>A new PCAN-USB online at 250k, or at 500k, passing on <paramref name="filter"/>; the caller takes it offline.</summary>
+        public static PCanUsb PcanUsbOnline(bool at500k, int filter)
+        {
+            var peak = new PCanUsb();
+            Assert.True(PCanUsb.TryFindChannel("PCAN-USB", out int channel));
+            peak.SetChannel(channel);
+            if (at500k) peak.SetBaudrateTo500K();
+            peak.SetFilter(filter);
+            Assert.True(peak.GoOnline());
+            return peak;
+        }
+
         /// <summary>A data record as the ACU sends it: numbers big-endian, strings ASCII.</summary>
         public static byte[] Record(params object[] values) => values.SelectMany(value => value switch
         {

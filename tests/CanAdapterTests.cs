@@ -14,21 +14,10 @@ namespace Diagnosekommunikation.Tests
     /// </summary>
     public class CanAdapterTests
     {
-        private static PCanUsb PeakOnline(bool at500k, int filter)
-        {
-            Assert.True(PCanUsb.TryFindChannel("PCAN-USB", out int channel));
-            var peak = new PCanUsb();
-            peak.SetChannel(channel);
-            if (at500k) peak.SetBaudrateTo500K();
-            peak.SetFilter(filter);
-            Assert.True(peak.GoOnline());
-            return peak;
-        }
-
         [Fact]
         public async Task KvaserAndPeakExchangeFramesThroughTheirFilters()
         {
-            using PCanUsb peak = PeakOnline(false, 0x7E7);
+            using PCanUsb peak = Bench.PcanUsbOnline(false, 0x7E7);
 
             // Each side first gets a frame its filter drops, then one it passes on.
             Task<Message> atPeak = Bench.NextMessage(peak);
@@ -49,11 +38,7 @@ namespace Diagnosekommunikation.Tests
         [Fact]
         public async Task UnpluggedKvaserIsSeenAndReconnectBringsItBackAt500k()
         {
-            Assert.True(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int channel));
-            using var kvaser = new KvaserLeafLightV2();
-            kvaser.SetChannel(channel);
-            kvaser.SetBaudrateTo500K();
-            Assert.True(kvaser.GoOnline());
+            using KvaserLeafLightV2 kvaser = Bench.KvaserV2Online(true);
             Assert.True(kvaser.IsStillConnected());
 
             VirtualCanBus.KvaserLeafLightV2.Unplug();
@@ -70,7 +55,7 @@ namespace Diagnosekommunikation.Tests
 
             Assert.True(kvaser.TryReconnect());
             Assert.True(kvaser.IsStillConnected());
-            using PCanUsb peak = PeakOnline(true, 0x7E6);
+            using PCanUsb peak = Bench.PcanUsbOnline(true, 0x7E6);
             Task<Message> atPeak = Bench.NextMessage(peak);
             await kvaser.Transmit(new Message(0x7E6, [0x01, 0x55]));
             Assert.Equal(new byte[] { 0x01, 0x55 }, (await atPeak).Data);

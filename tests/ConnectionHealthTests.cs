@@ -19,10 +19,7 @@ namespace Diagnosekommunikation.Tests
         public async Task UnpluggedAdapterIsReportedAndReconnectedBeforeTheNextRequest()
         {
             Acu.DataRecords[0xF190] = Bench.Record("WDB9634031L123456");
-            Assert.True(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int channel));
-            var kvaser = new KvaserLeafLightV2();
-            kvaser.SetChannel(channel);
-            Assert.True(kvaser.GoOnline());
+            KvaserLeafLightV2 kvaser = Bench.KvaserV2Online(false);
             var started = Stopwatch.StartNew();
             var tester = new AcuUdsTester(kvaser);
             var faults = new List<ConnectionFault>();

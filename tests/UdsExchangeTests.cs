@@ -143,17 +143,8 @@ namespace Diagnosekommunikation.Tests
         public async Task TesterPresentIsSentEveryFourSecondsAndOnceMoreAfterDispose()
         {
             // A tester of its own, at 500k, so that only its frames reach the listening PCAN-USB.
-            Assert.True(Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int kvaserChannel));
-            Assert.True(PCanUsb.TryFindChannel("PCAN-USB", out int peakChannel));
-            using var kvaser = new KvaserLeafLightV2();
-            using var peak = new PCanUsb();
-            kvaser.SetChannel(kvaserChannel);
-            kvaser.SetBaudrateTo500K();
-            peak.SetChannel(peakChannel);
-            peak.SetBaudrateTo500K();
-            peak.SetFilter(0x7E6);
-            Assert.True(kvaser.GoOnline());
-            Assert.True(peak.GoOnline());
+            using KvaserLeafLightV2 kvaser = Bench.KvaserV2Online(true);
+            using PCanUsb peak = Bench.PcanUsbOnline(true, 0x7E6);
 
             Task<Message> testerPresent = Bench.NextMessage(peak);
             var started = Stopwatch.StartNew();

@@ -12,7 +12,7 @@ namespace Diagnosekommunikation.Stubs
         public ConcurrentQueue<VirtualCanFrame> ReceiveQueue { get; } = new();
 
         /// <summary>The acceptance filter; every frame passes until a driver sets one.</summary>
-        public Func<VirtualCanFrame, bool> Accepts { get; set; } = _ => true;
+        public Func<VirtualCanFrame, bool> Accepts { get; private set; } = _ => true;
 
         /// <summary>The driver's receive notification, called after a frame is queued.</summary>
         public Action? FrameQueued { get; set; }
@@ -23,6 +23,15 @@ namespace Diagnosekommunikation.Stubs
         internal VirtualCanChannel(VirtualCanAdapter adapter)
         {
             Adapter = adapter;
+        }
+
+        /// <summary>
+        /// Sets the filter for one kind of identifier (standard or extended); the other kind keeps the filter it had.
+        /// </summary>
+        public void SetAcceptanceFilter(bool extended, Func<int, bool> idPasses)
+        {
+            Func<VirtualCanFrame, bool> otherKind = Accepts;
+            Accepts = frame => frame.Extended == extended ? idPasses(frame.Id) : otherKind(frame);
         }
 
         protected internal override void Receive(VirtualCanFrame frame)

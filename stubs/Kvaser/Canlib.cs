@@ -88,10 +88,7 @@ namespace Kvaser.CanLib
         public static canStatus canSetAcceptanceFilter(int handle, int code, int mask, int isExtended)
         {
             if (!TryGetChannel(handle, out VirtualCanChannel channel)) return canStatus.canERR_INVHANDLE;
-            Func<VirtualCanFrame, bool> otherKind = channel.Accepts;
-            channel.Accepts = frame => frame.Extended == (isExtended == 1)
-                ? (frame.Id & mask) == (code & mask)
-                : otherKind(frame);
+            channel.SetAcceptanceFilter(isExtended == 1, id => (id & mask) == (code & mask));
             return canStatus.canOK;
         }
 

@@ -65,8 +65,10 @@ namespace Peak.Can.Basic
         /// <summary><see cref="PcanParameter.ApiVersion"/>: the stand-in's own version.</summary>
         public static PcanStatus GetValue(PcanChannel channel, PcanParameter parameter, out string value)
         {
-            value = parameter == PcanParameter.ApiVersion ? typeof(Api).Assembly.GetName().Version!.ToString(3) : "";
-            return parameter == PcanParameter.ApiVersion ? PcanStatus.OK : PcanStatus.IllegalParameter;
+            value = "";
+            if (parameter != PcanParameter.ApiVersion) return PcanStatus.IllegalParameter;
+            value = typeof(Api).Assembly.GetName().Version!.ToString(3);
+            return PcanStatus.OK;
         }
 
         /// <summary>Lists the PCAN channels whose adapter is plugged in.</summary>
@@ -82,10 +84,7 @@ namespace Peak.Can.Basic
         public static PcanStatus FilterMessages(PcanChannel channel, uint fromId, uint toId, FilterMode mode)
         {
             if (!TryGetChannel(channel, out VirtualCanChannel opened)) return PcanStatus.NotInitialized;
-            Func<VirtualCanFrame, bool> otherKind = opened.Accepts;
-            opened.Accepts = frame => frame.Extended == (mode == FilterMode.Extended)
-                ? frame.Id >= fromId && frame.Id <= toId
-                : otherKind(frame);
+            opened.SetAcceptanceFilter(mode == FilterMode.Extended, id => id >= fromId && id <= toId);
             return PcanStatus.OK;
         }
 
