@@ -9,8 +9,8 @@ namespace Diagnosekommunikation.Tests
     using Diagnosekommunikation.Stubs;
 
     /// <summary>
-    /// The test bench on the virtual CAN bus: a Kvaser Leaf Light HS and a PCAN-USB FD online at 250k for the whole run
-    /// (a tester's tester-present loop sends once more after Dispose, so their adapters never go offline), and the ACU stand-in.
+    /// The test bench on the virtual CAN bus: a Kvaser Leaf Light HS and a PCAN-USB FD online at 250k for the whole run,
+    /// and the ACU stand-in.
     /// </summary>
     internal static class Bench
     {

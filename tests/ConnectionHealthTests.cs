@@ -30,6 +30,8 @@ namespace Diagnosekommunikation.Tests
             VirtualCanBus.KvaserLeafLightV2.Unplug();
             try
             {
+                // One tester present falls due while the adapter is unplugged.
+                await Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, 4500 - started.ElapsedMilliseconds)));
                 await Assert.ThrowsAsync<IOException>(() => new VinReadService(tester).ExecuteService());
             }
             finally
@@ -42,9 +44,7 @@ namespace Diagnosekommunikation.Tests
             Assert.Equal(1, restored);
             Assert.False(tester.Health.IsFaulted);
 
-            // The tester-present loop sends once more after Dispose: the adapter stays online until then.
             tester.Dispose();
-            await Task.Delay(TimeSpan.FromMilliseconds(Math.Max(0, 4500 - started.ElapsedMilliseconds)));
             kvaser.Dispose();
         }
 

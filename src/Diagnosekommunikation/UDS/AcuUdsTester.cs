@@ -87,7 +87,14 @@ public class AcuUdsTester : IDisposable
         {
             var TPStartTime = DateTime.UtcNow;
             await Task.Delay(4000);
-            await Task.WhenAll(usbToCanInterface.Transmit(testerPresentMessage), TxSemaphore.WaitAsync());
+            try
+            {
+                await Task.WhenAll(usbToCanInterface.Transmit(testerPresentMessage), TxSemaphore.WaitAsync());
+            }
+            catch (IOException)
+            {
+                // The adapter is gone or offline: the next request records the fault and reconnects.
+            }
             TxSemaphore.Release();
             Console.WriteLine("Tester present signal: last transmission cycle took {0} ms",
                               (DateTime.UtcNow - TPStartTime).TotalMilliseconds);
