@@ -16,9 +16,10 @@ namespace Diagnosekommunikation.Tests
     {
         private static AcuStandIn? _acu;
 
-        public static KvaserLeafLightHS Kvaser { get; } = OnKvaserChannel();
+        public static KvaserLeafLightHS Kvaser { get; } =
+            KvaserOnline(new KvaserLeafLightHS(), KvaserLeafLightHS.DeviceDescription, false);
 
-        public static PCanUsbFd Peak { get; } = OnPeakChannel();
+        public static PCanUsbFd Peak { get; } = PeakOnline(new PCanUsbFd(), PCanUsbFd.DeviceDescription, false, 0x7EE);
 
         /// <summary>Unplugs the last test's ACU and plugs in a new one with an empty memory.</summary>
         public static AcuStandIn PlugInNewAcu()
@@ -31,26 +32,11 @@ namespace Diagnosekommunikation.Tests
 
         /// <summary>A new Kvaser Leaf Light v2 online at 250k, or at 500k; the caller takes it offline.</summary>
         public static KvaserLeafLightV2 KvaserV2Online(bool at500k)
-        {
-            var kvaser = new KvaserLeafLightV2();
-            Assert.True(CANInterfaces.Kvaser.TryFindChannel(KvaserLeafLightV2.DeviceDescription, out int channel));
-            kvaser.SetChannel(channel);
-            if (at500k) kvaser.SetBaudrateTo500K();
-            Assert.True(kvaser.GoOnline());
-            return kvaser;
-        }
+            => KvaserOnline(new KvaserLeafLightV2(), KvaserLeafLightV2.DeviceDescription, at500k);
 
         /// <summary>A new PCAN-USB online at 250k, or at 500k, passing on <paramref name="filter"/>; the caller takes it offline.</summary>
         public static PCanUsb PcanUsbOnline(bool at500k, int filter)
-        {
-            var peak = new PCanUsb();
-            Assert.True(PCanUsb.TryFindChannel("PCAN-USB", out int channel));
-            peak.SetChannel(channel);
-            if (at500k) peak.SetBaudrateTo500K();
-            peak.SetFilter(filter);
-            Assert.True(peak.GoOnline());
-            return peak;
-        }
+            => PeakOnline(new PCanUsb(), "PCAN-USB", at500k, filter);
 
         /// <summary>A data record as the ACU sends it: numbers big-endian, strings ASCII.</summary>
         public static byte[] Record(params object[] values) => values.SelectMany(value => value switch
@@ -80,21 +66,23 @@ namespace Diagnosekommunikation.Tests
             return received.Task.WaitAsync(TimeSpan.FromSeconds(5));
         }
 
-        private static KvaserLeafLightHS OnKvaserChannel()
+        /// <summary>Brings a Kvaser adapter online on the channel of its device, at 250k or at 500k.</summary>
+        private static T KvaserOnline<T>(T kvaser, string deviceDescription, bool at500k) where T : CANInterfaces.Kvaser
         {
-            var kvaser = new KvaserLeafLightHS();
-            Assert.True(CANInterfaces.Kvaser.TryFindChannel(KvaserLeafLightHS.DeviceDescription, out int channel));
+            Assert.True(CANInterfaces.Kvaser.TryFindChannel(deviceDescription, out int channel));
             kvaser.SetChannel(channel);
+            if (at500k) kvaser.SetBaudrateTo500K();
             Assert.True(kvaser.GoOnline());
             return kvaser;
         }
 
-        private static PCanUsbFd OnPeakChannel()
+        /// <summary>Brings a PEAK adapter online on the channel of its device, at 250k or at 500k, passing on <paramref name="filter"/>.</summary>
+        private static T PeakOnline<T>(T peak, string deviceName, bool at500k, int filter) where T : PCanUsb
         {
-            var peak = new PCanUsbFd();
-            Assert.True(PCanUsb.TryFindChannel(PCanUsbFd.DeviceDescription, out int channel));
+            Assert.True(PCanUsb.TryFindChannel(deviceName, out int channel));
             peak.SetChannel(channel);
-            peak.SetFilter(0x7EE);
+            if (at500k) peak.SetBaudrateTo500K();
+            peak.SetFilter(filter);
             Assert.True(peak.GoOnline());
             return peak;
         }
