@@ -45,6 +45,24 @@ namespace Diagnosekommunikation.Tests
         }
 
         [Fact]
+        public async Task TesterPresentWaitsUntilASegmentedRequestIsSent()
+        {
+            // A tester of its own, with the ACU at 500k, so that no other test's tester present reaches the ACU.
+            Acu.Bitrate = 500000;
+            Acu.Session = 0x03;
+            using KvaserLeafLightV2 kvaser = Bench.KvaserV2Online(true);
+            using var tester = new AcuUdsTester(kvaser) { MinimumConsecutiveFrameSeparation = TimeSpan.FromMilliseconds(100) };
+            byte[] record = Enumerable.Range(0, 340).Select(i => (byte)i).ToArray();
+
+            // 49 consecutive frames 100 ms apart: still going out when the first tester present is due, after 4 s.
+            await tester.GetRxTransmissionFromRequest(new UdsRequest
+            {
+                ServiceID = ServiceIdentifier.WriteDataByIdentifier, SubID = [0x12, 0x34], Parameters = record
+            });
+            Assert.Equal(record, Acu.DataRecords[0x1234]);
+        }
+
+        [Fact]
         public async Task RequestLargerThanTheAcusBufferEndsInOverflowAndNoFault()
         {
             Acu.ReceiveBufferSize = 20;

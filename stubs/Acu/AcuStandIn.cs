@@ -67,7 +67,8 @@ namespace Diagnosekommunikation.Stubs
             byte[] data = frame.Data;
             switch (data[0] >> 4)
             {
-                case 0: // single frame
+                case 0: // single frame, which ends a segmented request still coming in
+                    _segmentedRequest = null;
                     int length = data[0] & 0x0F;
                     if (length > 0 && length < data.Length)
                         Answer(data.Skip(1).Take(length).ToArray());

@@ -87,9 +87,10 @@ public class AcuUdsTester : IDisposable
         {
             var TPStartTime = DateTime.UtcNow;
             await Task.Delay(4000);
+            await TxSemaphore.WaitAsync();
             try
             {
-                await Task.WhenAll(usbToCanInterface.Transmit(testerPresentMessage), TxSemaphore.WaitAsync());
+                await usbToCanInterface.Transmit(testerPresentMessage);
             }
             catch (IOException)
             {
