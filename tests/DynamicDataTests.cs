@@ -39,7 +39,7 @@ namespace Diagnosekommunikation.Tests
             Acu.DataRecords[0x021A] = FloatRecord(100, 16);
             Acu.DataRecords[0x0233] = Bench.Record([.. Floats(120, 5).Cast<object>(), true]);
             Acu.DataRecords[0x0235] = [0x02, 0x01, 0x15];
-            Acu.DataRecords[0x0218] = Bench.Record([.. Floats(130, 2).Cast<object>(), (byte)75, .. Floats(133, 12).Cast<object>(),
+            Acu.DataRecords[0x0218] = Bench.Record([.. Floats(130, 2).Cast<object>(), (byte)40, .. Floats(133, 12).Cast<object>(),
                 (ushort)145, .. Floats(146, 4).Cast<object>()]);
             Acu.DataRecords[0x023A] = FloatRecord(150, 2);
             Acu.DataRecords[0x0216] = FloatRecord(155, 3);
@@ -114,7 +114,7 @@ namespace Diagnosekommunikation.Tests
                 temperatures.ICcnd_tUsDoc_ia_mp, temperatures.GVfld_tUsScr_mp, temperatures.ICcnd_tUsScr_ia_mp,
                 temperatures.GVfld_tDsScr_mp, temperatures.ICcnd_tDsScr_ia_mp, temperatures.GVfld_tRedDosUnt_mp,
                 temperatures.GVfld_tRedTnk_mp, temperatures.GVfld_tDsTrb_mp, temperatures.TemperatureAfterEhc });
-            Assert.Equal(((byte)25, (ushort)145), (temperatures.llai_internal_temp, temperatures.LL_tFu_mp));
+            Assert.Equal((-10, (ushort)145), (temperatures.llai_internal_temp, temperatures.LL_tFu_mp));
 
             Acu time = await Into(new TimeReadService(Tester).ExecuteService());
             Assert.Equal(Floats(150, 2), new[] { time.CE_tiEngHrsRaw_mp, time.LL_tiEngRunTot_mp });

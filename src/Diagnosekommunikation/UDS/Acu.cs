@@ -86,7 +86,7 @@ public class Acu
 
     public float CE_tEngRaw_mp { get; set; }           // Raw engine temperature [°C]
     public float GVfld_tAmb_mp { get; set; }           // Ambient temperature [°C]
-    public byte llai_internal_temp { get; set; }       // Internal temperature [°C]
+    public int llai_internal_temp { get; set; }        // Internal temperature [°C]
     public float ICcnd_tMtr_ia_mp { get; set; }        // Engine coolant temperature [°C]
     public float GVfld_tUsDpf_mp { get; set; }         // Temperature upstream of DPF [°C]
     public float ICcnd_tUsDpf_ia_mp { get; set; }      // Temperature upstream of DPF, alternative input [°C]

@@ -5,7 +5,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
     {
         public float CE_tEngRaw_mp { get; private set; }
         public float GVfld_tAmb_mp { get; private set; }
-        public byte llai_internal_temp { get; private set; }
+        public int llai_internal_temp { get; private set; }
         public float ICcnd_tMtr_ia_mp { get; private set; }
         public float GVfld_tUsDpf_mp { get; private set; }
         public float ICcnd_tUsDpf_ia_mp { get; private set; }
@@ -25,7 +25,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
         public float TemperatureAfterEhc { get; private set; }
 
         public TemperatureSensorsReadResponse(float engineTemperature, float ambientTemperature,
-                                              byte ambientTemperatureInternal, float meteringUnitTemperature, float upstreamDpfTemperature,
+                                              int ambientTemperatureInternal, float meteringUnitTemperature, float upstreamDpfTemperature,
                                               float upstreamDpfAnalogInputTemperature, float downstreamDpfTemperature,
                                               float intakeManifoldTemperature, float intakeManifoldTemperatureAnalogInput,
                                               float upstreamDocTemperature, float upstreamDocTemperatureAnalogInpuu,

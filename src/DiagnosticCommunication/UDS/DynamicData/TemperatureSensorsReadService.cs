@@ -27,7 +27,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
 
             float CE_tEngRaw_mp = reader.ReadSingle();
             float GVfld_tAmb_mp = reader.ReadSingle();
-            byte llai_internal_temp = (byte)(reader.ReadByte() - 50);
+            int llai_internal_temp = reader.ReadByte() - 50;
             float ICcnd_tMtr_ia_mp = reader.ReadSingle();
             float GVfld_tUsDpf_mp = reader.ReadSingle();
             float ICcnd_tUsDpf_ia_mp = reader.ReadSingle();
