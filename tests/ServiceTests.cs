@@ -214,6 +214,7 @@ namespace Diagnosekommunikation.Tests
             await new EnableRxAndDisableTxService(Tester).ExecuteService(true);
             await new DisableDtcMonitoringService(Tester).ExecuteService();
             Assert.False(Tester.Health.IsFaulted);
+            Assert.False(Acu.DtcSettingOn);
         }
 
         [Fact]

@@ -51,6 +51,9 @@ namespace Diagnosekommunikation.Stubs
         /// <summary>The two random bytes of the last seed it gave (0x27 11).</summary>
         public byte[] Seed { get; } = new byte[2];
 
+        /// <summary>The DTC setting that 0x85 switches: on with 01, off with 02.</summary>
+        public bool DtcSettingOn { get; private set; } = true;
+
         /// <summary>When set, it answers nothing at all.</summary>
         public bool Silent { get; set; }
 
@@ -177,7 +180,8 @@ namespace Diagnosekommunikation.Stubs
                 case 0x28:
                     return [0x68, request[1]];
 
-                case 0x85:
+                case 0x85 when request[1] is 0x01 or 0x02:
+                    DtcSettingOn = request[1] == 0x01;
                     return [0xC5, request[1]];
 
                 case 0x34 when request.Length >= 3 && request.Length >= 3 + (request[2] & 0x0F) + (request[2] >> 4):

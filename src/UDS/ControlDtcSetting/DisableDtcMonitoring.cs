@@ -6,7 +6,7 @@ namespace Diagnosekommunikation.UDS.ControlDtcSetting
         public DisableDtcMonitoringRequest()
         {
             ServiceID = ServiceIdentifier.ControlDtcSetting;
-            SubID = [0x01];
+            SubID = [0x02];
         }
     }
 }
