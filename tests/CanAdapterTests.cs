@@ -19,6 +19,18 @@ namespace Diagnosekommunikation.Tests
         {
             using PCanUsb peak = Bench.PcanUsbOnline(false, 0x7E7);
 
+            // A subscriber that throws does not stop the frames that follow from being passed on.
+            var thrown = new TaskCompletionSource();
+            AsyncEventHandler<Message> failing = (_, _) =>
+            {
+                thrown.SetResult();
+                throw new InvalidOperationException("A subscriber's fault");
+            };
+            peak.CanMessageReceived += failing;
+            await Bench.Kvaser.Transmit(new Message(0x7E7, [0x01]));
+            await thrown.Task.WaitAsync(TimeSpan.FromSeconds(5));
+            peak.CanMessageReceived -= failing;
+
             // Each side first gets a frame its filter drops, then one it passes on.
             Task<Message> atPeak = Bench.NextMessage(peak);
             await Bench.Kvaser.Transmit(new Message(0x7E8, [0x01, 0x02]));

@@ -148,7 +148,11 @@ namespace Diagnosekommunikation.CANInterfaces
             _receiveThread = new Thread(() =>
             {
                 try { ReceiveLoopAsync(token).GetAwaiter().GetResult(); }
-                catch { /* loop catches OperationCanceledException internally; nothing else expected */ }
+                catch (Exception ex)
+                {
+                    // The loop catches OperationCanceledException and handler failures itself; what is left is a failing read.
+                    Serilog.Log.Logger?.Error(ex, "PCAN receive loop failed");
+                }
             })
             {
                 IsBackground = true,
@@ -197,7 +201,15 @@ namespace Diagnosekommunikation.CANInterfaces
                         else if (CanMessageReceived != null)
                         {
                             Message incomingCanMessage = new Message((int)m.ID, (byte[])m.Data.Clone());
-                            await CanMessageReceived.Invoke(this, incomingCanMessage);
+                            try
+                            {
+                                await CanMessageReceived.Invoke(this, incomingCanMessage);
+                            }
+                            catch (Exception handlerEx)
+                            {
+                                // A single handler failure must not end the receive loop.
+                                Serilog.Log.Logger?.Error(handlerEx, "Handling a received CAN frame failed");
+                            }
                         }
                     } while (true);
                 }
