@@ -1,17 +1,5 @@
 namespace Diagnosekommunikation.UDS.DynamicData
 {
-    public class EgtRateFeedbackReadRequest : UdsRequest
-    {
-        public EgtRateFeedbackReadRequest() : base()
-        {
-            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = new byte[]
-            {
-                0x02, 0x38
-            };
-        }
-    }
-
     public class EgtRateFeedbackReadResponse : DynamicDataResponse
     {
         public float EgtPositionRatioAnalogInput { get; private set; }

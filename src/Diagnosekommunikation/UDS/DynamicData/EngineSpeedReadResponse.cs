@@ -1,17 +1,5 @@
 namespace Diagnosekommunikation.UDS.DynamicData
 {
-    public class EngineSpeedReadRequest : UdsRequest
-    {
-        public EngineSpeedReadRequest() : base()
-        {
-            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = new byte[]
-            {
-                0x02, 0x11
-            };
-        }
-    }
-
     public class EngineSpeedReadResponse : DynamicDataResponse
     {
         public float GVfld_nEng_mp { get; private set; }

@@ -1,17 +1,5 @@
 namespace Diagnosekommunikation.UDS.DynamicData
 {
-    public class EgrRateFeedbackReadRequest : UdsRequest
-    {
-        public EgrRateFeedbackReadRequest() : base()
-        {
-            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = new byte[]
-            {
-                0x02, 0x39
-            };
-        }
-    }
-
     public class EgrRateFeedbackReadResponse : DynamicDataResponse
     {
         public float CE_rAgrActRaw_mp { get; private set; }

@@ -1,17 +1,5 @@
 namespace Diagnosekommunikation.UDS.DynamicData
 {
-    public class FluidLevelsReadRequest : UdsRequest
-    {
-        public FluidLevelsReadRequest() : base()
-        {
-            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = new byte[]
-            {
-                0x02, 0x15
-            };
-        }
-    }
-
     public class FluidLevelsReadResponse : DynamicDataResponse
     {
         public float CE_rFuTnkRaw_mp { get; private set; }

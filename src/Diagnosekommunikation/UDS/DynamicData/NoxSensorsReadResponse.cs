@@ -1,17 +1,5 @@
 namespace Diagnosekommunikation.UDS.DynamicData
 {
-    public class NoxSensorsReadRequest : UdsRequest
-    {
-        public NoxSensorsReadRequest() : base()
-        {
-            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = new byte[]
-            {
-                0x02, 0x10
-            };
-        }
-    }
-
     public class NoxSensorsReadResponse : DynamicDataResponse
     {
         public float GVfld_concNoxUsScr_mp { get; private set; }

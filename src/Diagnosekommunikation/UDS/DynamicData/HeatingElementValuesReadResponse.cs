@@ -1,17 +1,5 @@
 namespace Diagnosekommunikation.UDS.DynamicData
 {
-    public class HeatingElementValuesReadRequest : UdsRequest
-    {
-        public HeatingElementValuesReadRequest() : base()
-        {
-            ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = new byte[]
-            {
-                0x02, 0x3E
-            };
-        }
-    }
-
     public class HeatingElementValuesReadResponse : DynamicDataResponse
     {
         public float ICcnd_uEHC_ia_mp { get; private set; }
