@@ -205,7 +205,7 @@ namespace Diagnosekommunikation.Tests
         public async Task SeedIsTheOneTheAcuGave()
         {
             RequestSeedResponse seed = await new RequestSeedService(Tester).ExecuteService();
-            Assert.Equal(Acu.Seed, new[] { seed._seedHighByte, seed._seedLowByte });
+            Assert.Equal(Acu.Seed, new[] { seed.SeedHighByte, seed.SeedLowByte });
         }
 
         [Fact]

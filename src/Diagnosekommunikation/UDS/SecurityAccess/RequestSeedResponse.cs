@@ -2,13 +2,13 @@ namespace Diagnosekommunikation.UDS.SecurityAccess
 {
     public class RequestSeedResponse : IdentificationResponse
     {
-        public byte _seedHighByte { get; private set; }
-        public byte _seedLowByte { get; private set; }
+        public byte SeedHighByte { get; private set; }
+        public byte SeedLowByte { get; private set; }
 
         public RequestSeedResponse(byte seedHighByte, byte seedLowByte)
         {
-            _seedHighByte = seedHighByte;
-            _seedLowByte = seedLowByte;
+            SeedHighByte = seedHighByte;
+            SeedLowByte = seedLowByte;
         }
 
         public override void CopyValuesToAcuModel(Acu acuModel)
@@ -19,8 +19,8 @@ namespace Diagnosekommunikation.UDS.SecurityAccess
         public override string ToString()
         {
             return $"RequestSeed positive response:\n" +
-                $"Seed high byte = {_seedHighByte}\n" +
-                $",Seed low byte = {_seedLowByte}";
+                $"Seed high byte = {SeedHighByte}\n" +
+                $",Seed low byte = {SeedLowByte}";
         }
     }
 }
