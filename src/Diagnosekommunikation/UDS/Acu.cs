@@ -77,7 +77,7 @@ public class Acu
     public float ICcnd_vVeh_ia_mp { get; set; }        // Vehicle speed, alternative input [m/s]
     public float CE_rAgrActRaw_mp { get; set; }        // Raw actual EGR rate
     public float ICcnd_rAgrAct_ia_mp { get; set; }     // Actual EGR rate, alternative input
-    public float ICcnd_facEgr_ip_mp { get; set; }      // Actual EGR rate, alternative input
+    public float ICcnd_facEgr_ip_mp { get; set; }      // EGR factor
 
     public float ICcnd_nPmp_ip_mp { get; set; }        // Reductant pump speed [rpm]
     public float CA_stDosUntPmpFb_mp { get; set; }     // Dosing unit/pump state feedback

@@ -22,7 +22,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
         public ActuatorCurrentsReadResponse(UInt16 meteringUnitDosingValveCurrent, UInt16 meteringUnitVentilationValveCurrent, UInt16 meteringUnitSafetyValveCurrent, UInt16 dosingUnitDosingValveCurrent,
             UInt16 dosingUnitDeliveryPumpCurrent, UInt16 dosingUnitDefrostHeater1Current, UInt16 dosingUnitDefrostHeater2Current, UInt16 dosingUnitFrostProtectionValveCurrent,
             UInt16 ureaLineHeating1Current, UInt16 ureaLineHeating2Current, UInt16 coolantControlValveHeatingCurrent, UInt16 fuelPumpCurrent, UInt16 fuelSafetyValveCurrent,
-            UInt16 oolantControlValveCoolingCurrent, UInt16 coolantPumpCurrent, float peripheralPowerOutCurrent)
+            UInt16 coolantControlValveCoolingCurrent, UInt16 coolantPumpCurrent, float peripheralPowerOutCurrent)
         {
             LL_iHci_mp = meteringUnitDosingValveCurrent;
             LL_iVentVlv_mp = meteringUnitVentilationValveCurrent;
@@ -37,7 +37,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
             LL_iCoCtrlVlvHeat_mp = coolantControlValveHeatingCurrent;
             LL_iFuPmp_mp = fuelPumpCurrent;
             LL_iFuSftyVlv_mp = fuelSafetyValveCurrent;
-            LL_iCoCtrlVlvCool_mp = oolantControlValveCoolingCurrent;
+            LL_iCoCtrlVlvCool_mp = coolantControlValveCoolingCurrent;
             LL_iCoPmp_mp = coolantPumpCurrent;
             lldo_periph_pwr_out_stat_imon = peripheralPowerOutCurrent;
         }

@@ -121,7 +121,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
                     .ToArray(),
                 0
             );
-            UInt16 coolantConstrolValveCoolingCurrent = BitConverter.ToUInt16(
+            UInt16 coolantControlValveCoolingCurrent = BitConverter.ToUInt16(
                 transmission.GetDataBytes()
                     .Skip(29)
                     .Take(2)
@@ -138,8 +138,8 @@ namespace Diagnosekommunikation.UDS.DynamicData
                 0
             );
             
-            float pheripheralPowerOutCurrent = 0;
-            if (transmission.GetDataBytes().Count > 33) pheripheralPowerOutCurrent = BitConverter.ToSingle(
+            float peripheralPowerOutCurrent = 0;
+            if (transmission.GetDataBytes().Count > 33) peripheralPowerOutCurrent = BitConverter.ToSingle(
                 transmission.GetDataBytes()
                     .Skip(33)
                     .Take(4)
@@ -151,7 +151,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
             return new ActuatorCurrentsReadResponse(meteringUnitDosingValveCurrent, meteringUnitVentilationValveCurrent, meteringUnitSafetyValveCurrent,
                 dosingUnitDosingValveCurrent, dosingUnitDeliveryPumpCurrent, dosingUnitDefrostHeater1Current, dosingUnitDefrostHeater2Current,
                 dosingUnitFrostProtectionValveCurrent, ureaLineHeating1Current, ureaLineHeating2Current, coolantControlValveHeatingCurrent, fuelPumpCurrent,
-                fuelSafetyValveCurrent, coolantConstrolValveCoolingCurrent, coolantPumpCurrent, pheripheralPowerOutCurrent);
+                fuelSafetyValveCurrent, coolantControlValveCoolingCurrent, coolantPumpCurrent, peripheralPowerOutCurrent);
         }
     }
 }

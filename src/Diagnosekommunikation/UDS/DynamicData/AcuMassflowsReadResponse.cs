@@ -13,14 +13,14 @@ namespace Diagnosekommunikation.UDS.DynamicData
         public float GVfld_volfUsDpf_mp { get; private set; }
 
         public AcuMassflowsReadResponse(float engAirMf, float mfAirPImIp, float mfAirPImIa, float engineFuelMassflow, float scrHcUsMassflow,
-            float massflowReductanFeedback, float massflowReductantRequiredEcm, float desiredReductantMassflow, float volumeflowUsDpf)
+            float massflowReductantFeedback, float massflowReductantRequiredEcm, float desiredReductantMassflow, float volumeflowUsDpf)
         {
             GVfld_mfAirEng_mp = engAirMf;
             ICcnd_mfAir_pIm_ip_mp = mfAirPImIp;
             ICcnd_mfAir_pIm_ia_mp = mfAirPImIa;
             GVfld_mfFuEng_mp = engineFuelMassflow;
             GVfld_mfHcUsScr_mp = scrHcUsMassflow;
-            CA_mfRedFb_mp = massflowReductanFeedback;
+            CA_mfRedFb_mp = massflowReductantFeedback;
             GVfld_mfRedReqEcm_mp = massflowReductantRequiredEcm;
             ORoss_mfRedDesAlw_mp = desiredReductantMassflow;
             GVfld_volfUsDpf_mp = volumeflowUsDpf;

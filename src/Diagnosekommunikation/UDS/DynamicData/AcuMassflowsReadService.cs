@@ -57,7 +57,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
                     .ToArray(),
                 0
             );
-            float massflowReductanFeedback = BitConverter.ToSingle(
+            float massflowReductantFeedback = BitConverter.ToSingle(
                 transmission.GetDataBytes()
                     .Skip(23)
                     .Take(4)
@@ -65,15 +65,15 @@ namespace Diagnosekommunikation.UDS.DynamicData
                     .ToArray(),
                 0
             );
-            float massflowReductanRequiredEcm;
-            if (transmission.GetDataBytes().Count > 27) massflowReductanRequiredEcm = BitConverter.ToSingle(
+            float massflowReductantRequiredEcm;
+            if (transmission.GetDataBytes().Count > 27) massflowReductantRequiredEcm = BitConverter.ToSingle(
                 transmission.GetDataBytes()
                     .Skip(27)
                     .Take(4)
                     .Reverse()
                     .ToArray(),
                 0
-            ); else massflowReductanRequiredEcm = 0;
+            ); else massflowReductantRequiredEcm = 0;
             float desiredReductantMassflow;
             if (transmission.GetDataBytes().Count > 31) desiredReductantMassflow = BitConverter.ToSingle(
                 transmission.GetDataBytes()
@@ -94,7 +94,7 @@ namespace Diagnosekommunikation.UDS.DynamicData
             ); else volumeflowUsDpf = 0;
 
             return new AcuMassflowsReadResponse(engAirMfe, mfAirPwm, mfAirIpM, engineFuelMassflow, 
-                scrHcUsMassflow, massflowReductanFeedback, massflowReductanRequiredEcm, desiredReductantMassflow, volumeflowUsDpf);
+                scrHcUsMassflow, massflowReductantFeedback, massflowReductantRequiredEcm, desiredReductantMassflow, volumeflowUsDpf);
         }
     }
 }
