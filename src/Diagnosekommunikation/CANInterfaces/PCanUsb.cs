@@ -9,7 +9,7 @@ using PCanBasic = Peak.Can.Basic.Api;
 
 namespace Diagnosekommunikation.CANInterfaces
 {
-    public partial class PCanUsb : ICanInterface
+    public class PCanUsb : ICanInterface
     {
         private Bitrate baudrate = Bitrate.Pcan250;
         private PcanChannel _channelHandle;

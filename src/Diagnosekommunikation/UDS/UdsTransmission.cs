@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime;
 
 namespace Diagnosekommunikation.UDS
 {
@@ -62,7 +61,7 @@ namespace Diagnosekommunikation.UDS
             }
             else if (frameToAdd.IsFrameOfType(FrameTypes.FlowControl))
             {
-                DataByteAmountInCompleteTransmission = 2;
+                DataByteAmountInCompleteTransmission = DATA_BYTES_IN_A_FLOWCONTROL;
                 DataByteList.AddRange(frameToAdd.Data.Skip(1).Take(DATA_BYTES_IN_A_FLOWCONTROL));
                 addSuccess = true;
             }

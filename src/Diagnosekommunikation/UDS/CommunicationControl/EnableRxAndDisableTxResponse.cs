@@ -12,7 +12,7 @@ namespace Diagnosekommunikation.UDS.CommunicationControl
 
         public override string ToString()
         {
-            return string.Format("");
+            return "";
         }
     }
 }

@@ -20,9 +20,7 @@ namespace Diagnosekommunikation.UDS.CommunicationControl
 
         private EnableRxAndDisableTxResponse DecodeTransmission(UdsTransmission transmission)
         {
-            EnableRxAndDisableTxResponse response = new EnableRxAndDisableTxResponse();
-
-            return response;
+            return new EnableRxAndDisableTxResponse();
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Diagnosekommunikation.UDS.ControlDtcSetting
 
         public override string ToString()
         {
-            return string.Format("DisableDtcMonitoring positive response\n");
+            return "DisableDtcMonitoring positive response\n";
         }
     }
 }

@@ -20,9 +20,7 @@ namespace Diagnosekommunikation.UDS.ControlDtcSetting
 
         private DisableDtcMonitoringResponse DecodeTransmission(UdsTransmission transmission)
         {
-            DisableDtcMonitoringResponse response = new DisableDtcMonitoringResponse();
-
-            return response;
+            return new DisableDtcMonitoringResponse();
         }
     }
 }

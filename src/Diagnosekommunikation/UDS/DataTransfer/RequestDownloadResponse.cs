@@ -9,7 +9,7 @@ namespace Diagnosekommunikation.UDS.DataTransfer
 
         public override string ToString()
         {
-            return string.Format("RequestDownload positive response\n");
+            return "RequestDownload positive response\n";
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Diagnosekommunikation.UDS.DataTransfer
 
         public override string ToString()
         {
-            return string.Format("RequestTransferExit positive response\n");
+            return "RequestTransferExit positive response\n";
         }
     }
 }

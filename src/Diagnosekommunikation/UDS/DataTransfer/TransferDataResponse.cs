@@ -9,7 +9,7 @@ namespace Diagnosekommunikation.UDS.DataTransfer
 
         public override string ToString()
         {
-            return string.Format("TransferData positive response\n");
+            return "TransferData positive response\n";
         }
     }
 }
