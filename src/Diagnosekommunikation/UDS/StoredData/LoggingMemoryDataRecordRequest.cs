@@ -8,7 +8,7 @@ namespace Diagnosekommunikation.UDS.StoredData
         public LoggingMemoryDataRecordRequest(int blockId) 
         {
             ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = [(byte)0x03, (byte)Math.Min(24, blockId)];
+            SubID = [0x03, (byte)Math.Min(24, blockId)];
         }
        
     }

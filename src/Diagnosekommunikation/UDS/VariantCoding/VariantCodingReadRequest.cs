@@ -5,7 +5,7 @@ namespace Diagnosekommunikation.UDS.VariantCoding
         public VariantCodingReadRequest()
         {
             ServiceID = ServiceIdentifier.ReadDataByIdentifier;
-            SubID = [(byte)0xFE, (byte)0x00];
+            SubID = [0xFE, 0x00];
         }
     }
 }
