@@ -31,6 +31,13 @@ namespace Diagnosekommunikation.Tests
             await thrown.Task.WaitAsync(TimeSpan.FromSeconds(5));
             peak.CanMessageReceived -= failing;
 
+            // An adapter disposed without going online leaves the channels of those online alone: the bench Kvaser's,
+            // the first one opened, and this PCAN-USB's.
+            new KvaserLeafLightV2().Dispose();
+            var offline = new PCanUsb();
+            offline.SetChannel(0x51);
+            offline.Dispose();
+
             // Each side first gets a frame its filter drops, then one it passes on.
             Task<Message> atPeak = Bench.NextMessage(peak);
             await Bench.Kvaser.Transmit(new Message(0x7E8, [0x01, 0x02]));
@@ -71,6 +78,11 @@ namespace Diagnosekommunikation.Tests
             Task<Message> atPeak = Bench.NextMessage(peak);
             await kvaser.Transmit(new Message(0x7E6, [0x01, 0x55]));
             Assert.Equal(new byte[] { 0x01, 0x55 }, (await atPeak).Data);
+
+            // Going offline straight after going online leaves the receive consumer to end cleanly.
+            kvaser.GoOffline();
+            for (int i = 0; i < 10000; i++)
+                Bench.KvaserV2Online(false).GoOffline();
         }
 
         [Fact]

@@ -40,7 +40,6 @@ namespace Kvaser.CanLib
 
         private static readonly VirtualCanAdapter[] Channels = { VirtualCanBus.KvaserLeafLightHS, VirtualCanBus.KvaserLeafLightV2 };
         private static readonly ConcurrentDictionary<int, VirtualCanChannel> Handles = new();
-        private static int _lastHandle;
 
         public static void canInitializeLibrary()
         {
@@ -65,15 +64,15 @@ namespace Kvaser.CanLib
             return canStatus.canOK;
         }
 
-        /// <summary>Returns a handle, or a negative <see cref="canStatus"/> when the channel is not there or already open.</summary>
+        /// <summary>Returns the lowest free handle, or a negative <see cref="canStatus"/> when the channel is not there or already open.</summary>
         public static int canOpenChannel(int channel, int flags)
         {
             if (channel < 0 || channel >= Channels.Length || !Channels[channel].IsPluggedIn)
                 return (int)canStatus.canERR_NOTFOUND;
             VirtualCanChannel? opened = Channels[channel].Open();
             if (opened == null) return (int)canStatus.canERR_NOCHANNELS;
-            int handle = Interlocked.Increment(ref _lastHandle);
-            Handles[handle] = opened;
+            int handle = 0;
+            while (!Handles.TryAdd(handle, opened)) handle++;
             return handle;
         }
 

@@ -14,7 +14,7 @@ namespace Diagnosekommunikation.CANInterfaces
     public abstract class Kvaser : ICanInterface
     {
         private int _channelNumber = 0;
-        private int _channelHandle;
+        private int _channelHandle = -1;
         private Canlib.canStatus _CanStat;
         private int _Baudrate = Canlib.canBITRATE_250K;
         private int _filter = 0x1FFFFFFF;
@@ -174,6 +174,8 @@ namespace Diagnosekommunikation.CANInterfaces
             _CanStat = Canlib.canBusOn(_channelHandle);
             if(_CanStat != Canlib.canStatus.canOK)
             {
+                Canlib.canClose(_channelHandle);
+                _channelHandle = -1;
                 return false;
             }
             StartReceiveConsumer();
@@ -190,8 +192,8 @@ namespace Diagnosekommunikation.CANInterfaces
         private void StartReceiveConsumer()
         {
             StopReceiveConsumer(); // defensive: make sure no stale consumer from a prior handle
-            _receivedMessages = new BlockingCollection<Message>();
-            _receiveConsumerThread = new Thread(ConsumeReceivedMessages)
+            var receivedMessages = _receivedMessages = new BlockingCollection<Message>();
+            _receiveConsumerThread = new Thread(() => ConsumeReceivedMessages(receivedMessages))
             {
                 IsBackground = true,
                 Name = "Kvaser RX consumer (" + _DeviceName + ")",
@@ -219,6 +221,7 @@ namespace Diagnosekommunikation.CANInterfaces
         {
             _CanStat = Canlib.canBusOff(_channelHandle);
             Canlib.canClose(_channelHandle);
+            _channelHandle = -1;
             PollingTimer.Stop();
             // Tear down the consumer BEFORE returning so no further callback work touches a closed handle.
             StopReceiveConsumer();
@@ -343,17 +346,17 @@ namespace Diagnosekommunikation.CANInterfaces
         }
 
         /// <summary>
-        /// Consumer-thread entry point. Drains <see cref="_receivedMessages"/> sequentially, awaiting
+        /// Consumer-thread entry point. Drains the receive queue it was started with sequentially, awaiting
         /// CanMessageReceived for each message before pulling the next. Exits when the queue is completed.
         ///
         /// Exceptions thrown by handlers are caught and logged per message, so a misbehaving handler
         /// can't stop the consumer.
         /// </summary>
-        private void ConsumeReceivedMessages()
+        private void ConsumeReceivedMessages(BlockingCollection<Message> receivedMessages)
         {
             try
             {
-                foreach (Message message in _receivedMessages.GetConsumingEnumerable())
+                foreach (Message message in receivedMessages.GetConsumingEnumerable())
                 {
                     try
                     {

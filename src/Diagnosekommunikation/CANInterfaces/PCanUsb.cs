@@ -150,7 +150,7 @@ namespace Diagnosekommunikation.CANInterfaces
                 try { ReceiveLoopAsync(token).GetAwaiter().GetResult(); }
                 catch (Exception ex)
                 {
-                    // The loop catches OperationCanceledException and handler failures itself; what is left is a failing read.
+                    // The loop catches OperationCanceledException and handler failures itself; what is left is a read that throws.
                     Serilog.Log.Logger?.Error(ex, "PCAN receive loop failed");
                 }
             })
@@ -172,8 +172,8 @@ namespace Diagnosekommunikation.CANInterfaces
                 _receiveThread!.Join(500);
                 _cts.Dispose();
                 _cts = null;
+                PCanBasic.Uninitialize(_channelHandle);
             }
-            PCanBasic.Uninitialize(_channelHandle);
             return true;
         }
 
@@ -194,7 +194,7 @@ namespace Diagnosekommunikation.CANInterfaces
                             break;
 
                         PcanStatus readStatus = PCanBasic.Read(_channelHandle, out m);
-                        if (readStatus == PcanStatus.ReceiveQueueEmpty)
+                        if (readStatus != PcanStatus.OK)
                         {
                             break;
                         }
