@@ -69,5 +69,19 @@ namespace Diagnosekommunikation.Tests
             await Assert.ThrowsAsync<UdsNegativeResponseException>(read.ExecuteAsync);
             Assert.Equal(0x03, Acu.Session);
         }
+
+        [Fact]
+        public void TimeoutsAfterANegativeAnswerAreCountedUpToTheThreshold()
+        {
+            var tracker = new ConnectionHealthTracker(() => true, consecutiveTimeoutThreshold: 2);
+            var faults = new List<ConnectionFaultKind>();
+            tracker.FaultDetected += fault => faults.Add(fault.Kind);
+
+            tracker.RecordNegativeResponse(0x22, NegativeResponseCode.RequestOutOfRange);
+            tracker.RecordTimeout();
+            Assert.Equal([ConnectionFaultKind.NegativeResponse], faults);
+            tracker.RecordTimeout();
+            Assert.Equal([ConnectionFaultKind.NegativeResponse, ConnectionFaultKind.EcuNotResponding], faults);
+        }
     }
 }

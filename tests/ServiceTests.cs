@@ -100,7 +100,7 @@ namespace Diagnosekommunikation.Tests
         [Fact]
         public void VinIsCleanedToSeventeenAllowedCharacters()
         {
-            Assert.Equal("WDB9634031L123456", Encoding.ASCII.GetString(new VinWriteRequest("wdb 9634031-L123456789").Parameters!));
+            Assert.Equal("WDB9634031L123456", Encoding.ASCII.GetString(new VinWriteRequest("wdb 9634031-L|123456789").Parameters!));
             Assert.Equal("AB000000000000000", Encoding.ASCII.GetString(new VinWriteRequest("aIOQb").Parameters!));
         }
 
@@ -123,7 +123,7 @@ namespace Diagnosekommunikation.Tests
         public void VariantIdsBeyondTheKnownOnesAreNotWrittenOrDescribed()
         {
             Assert.Equal(0x09, new VariantCodingWriteRequest(0x09).SubID[5]);
-            Assert.Equal(0x00, new VariantCodingWriteRequest(0x0A).SubID[5]);
+            Assert.Throws<ArgumentOutOfRangeException>(() => new VariantCodingWriteRequest(0x0A));
             Assert.Equal("SCR-TM", VariantCodingDescriptions.Describe(0x09));
             Assert.Equal("N/A", VariantCodingDescriptions.Describe(0x0A));
         }
@@ -191,6 +191,11 @@ namespace Diagnosekommunikation.Tests
             Assert.Equal(new byte[] { 7, 6, 5, 4 }, last.EnvVar02Value);
             Assert.Equal(new byte[] { 19, 10, 9, 8 }, last.EnvVar03Value);
             Assert.False(block.EntryList[0].IsSet);
+
+            // A block one byte short keeps the last value's three bytes, padded with a zero.
+            Acu.DataRecords[0x0305] = Acu.DataRecords[0x0305][..^1];
+            block = await new LoggingMemoryDataRecordService(Tester).ExecuteService(5);
+            Assert.Equal(new byte[] { 10, 9, 8, 0 }, block.EntryList[19].EnvVar03Value);
         }
 
         [Fact]
@@ -215,6 +220,7 @@ namespace Diagnosekommunikation.Tests
             await new DisableDtcMonitoringService(Tester).ExecuteService();
             Assert.False(Tester.Health.IsFaulted);
             Assert.False(Acu.DtcSettingOn);
+            Assert.False(Acu.TransmitOn);
         }
 
         [Fact]

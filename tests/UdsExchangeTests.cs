@@ -158,6 +158,19 @@ namespace Diagnosekommunikation.Tests
         }
 
         [Fact]
+        public async Task DisposedTesterNoLongerHandlesTheAdaptersFrames()
+        {
+            Acu.DataRecords[0x0100] = [0x01];
+            var disposed = new AcuUdsTester(Bench.Kvaser);
+            disposed.Dispose();
+
+            // The later tester's handler runs after the disposed one's, so its answer comes after that one is done.
+            using var tester = new AcuUdsTester(Bench.Kvaser);
+            await tester.GetRxTransmissionFromRequest(ReadRequest(0x0100));
+            Assert.False(disposed.Health.IsFaulted);
+        }
+
+        [Fact]
         public async Task TesterPresentIsSentEveryFourSecondsAndOnceMoreAfterDispose()
         {
             // A tester of its own, at 500k, so that only its frames reach the listening PCAN-USB.

@@ -54,6 +54,9 @@ namespace Diagnosekommunikation.Stubs
         /// <summary>The DTC setting that 0x85 switches: on with 01, off with 02.</summary>
         public bool DtcSettingOn { get; private set; } = true;
 
+        /// <summary>The transmission of normal messages that 0x28 switches: on with 00 and 02, off with 01 and 03.</summary>
+        public bool TransmitOn { get; private set; } = true;
+
         /// <summary>When set, it answers nothing at all.</summary>
         public bool Silent { get; set; }
 
@@ -178,6 +181,7 @@ namespace Diagnosekommunikation.Stubs
                     return [0x67, 0x11, .. Seed];
 
                 case 0x28:
+                    TransmitOn = request[1] is 0x00 or 0x02;
                     return [0x68, request[1]];
 
                 case 0x85 when request[1] is 0x01 or 0x02:

@@ -66,7 +66,7 @@ namespace Diagnosekommunikation.DTC
             }
             else
             {
-                this.EnvVar01Value = new byte[4] { 0x01, 0x02, 0x03, 0x04 };
+                this.EnvVar01Value = [.. eVar01Val, .. new byte[4 - eVar01Val.Length]];
             }
             this.EnvVar02Id = eVar02Id;
             if (eVar02Val.Length >= 4)
@@ -75,7 +75,7 @@ namespace Diagnosekommunikation.DTC
             }
             else
             {
-                this.EnvVar02Value = new byte[4] { 0x01, 0x02, 0x03, 0x04 };
+                this.EnvVar02Value = [.. eVar02Val, .. new byte[4 - eVar02Val.Length]];
             }
             this.EnvVar03Id = eVar03Id;
             if (eVar03Val.Length >= 4)
@@ -84,7 +84,7 @@ namespace Diagnosekommunikation.DTC
             }
             else
             {
-                this.EnvVar03Value = new byte[4] { 0x01, 0x02, 0x03, 0x04 };
+                this.EnvVar03Value = [.. eVar03Val, .. new byte[4 - eVar03Val.Length]];
             }
         }
     }

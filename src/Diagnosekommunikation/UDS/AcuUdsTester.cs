@@ -371,12 +371,14 @@ public class AcuUdsTester : IDisposable
     }
 
     /// <summary>
-    /// Stops the tester-present worker.
+    /// Stops the tester-present worker and stops handling the underlying ICanInterface's frames.
     /// Does not dispose the underlying ICanInterface — that one outlives this instance.
     /// </summary>
     public void Dispose()
     {
         TesterPresentWorker.CancelAsync();
         TesterPresentWorker.Dispose();
+        usbToCanInterface.CanMessageReceived -= CanMessageReceivedAsync;
+        TransmissionTimeoutTimer.Dispose();
     }
 }

@@ -28,7 +28,7 @@ public class ConnectionHealthTracker
     public void RecordTimeout()
     {
         _consecutiveTimeouts++;
-        if (!_isFaulted && _consecutiveTimeouts < _consecutiveTimeoutThreshold)
+        if ((!_isFaulted || _activeFaultKind == ConnectionFaultKind.NegativeResponse) && _consecutiveTimeouts < _consecutiveTimeoutThreshold)
         {
             return;
         }

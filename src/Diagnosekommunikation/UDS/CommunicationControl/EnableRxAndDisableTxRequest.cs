@@ -5,7 +5,7 @@ namespace Diagnosekommunikation.UDS.CommunicationControl
         public EnableRxAndDisableTxRequest(bool positiveResponseRequired)
         {
             ServiceID = ServiceIdentifier.CommunicationControl;
-            SubID = new byte[2] { 0x00, 0x01 };
+            SubID = new byte[2] { 0x01, 0x01 };
         }
     }
 }

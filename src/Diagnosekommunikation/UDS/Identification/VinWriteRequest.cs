@@ -9,7 +9,7 @@ namespace Diagnosekommunikation.UDS.Identification
         {
             vin = vin.ToUpper();
 
-            vin = Regex.Replace(vin, "[^A-H|J-N|P|R-Z|0-9]", "");
+            vin = Regex.Replace(vin, "[^A-HJ-NPR-Z0-9]", "");
             if (vin.Length < 17)
             {
                 vin = vin.PadRight(17, '0');

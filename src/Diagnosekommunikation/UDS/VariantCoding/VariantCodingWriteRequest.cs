@@ -4,7 +4,7 @@ namespace Diagnosekommunikation.UDS.VariantCoding
     {
         private const byte MAX_VARIANT_ID = 0x09;
         public VariantCodingWriteRequest(byte variantId) {
-            if (variantId > MAX_VARIANT_ID) variantId = 0x00;
+            if (variantId > MAX_VARIANT_ID) throw new ArgumentOutOfRangeException(nameof(variantId));
             ServiceID = ServiceIdentifier.WriteDataByIdentifier;
             SubID = [0xFE, 0x00, 0x00, 0x00, 0x00, variantId];
         }
