@@ -174,8 +174,7 @@ namespace Diagnosekommunikation.CANInterfaces
             _CanStat = Canlib.canBusOn(_channelHandle);
             if(_CanStat != Canlib.canStatus.canOK)
             {
-                Canlib.canClose(_channelHandle);
-                _channelHandle = -1;
+                GoOffline();
                 return false;
             }
             StartReceiveConsumer();
